@@ -57,7 +57,6 @@ namespace EasyRespawnTimer
         public string CalculateBoxes(double Ticktes)
         {
             string JusBall = "";
-            JusBall = "";
             for (int i = 1; i < Ticktes; i++)
             {
                 JusBall += Config.BarIcon;
@@ -72,7 +71,6 @@ namespace EasyRespawnTimer
         public string CalculateFraction(double MTFTickets, double CITickets)
         {
             string JusBall = "";
-            JusBall = "";
             if(MTFTickets > CITickets)
             {
                 JusBall = $"<color=" + Config.MTFColor + ">" + Config.MTFDisplayName + "</color>";
@@ -95,7 +93,6 @@ namespace EasyRespawnTimer
         public string ShowSpawnText(string NextTeam)
         {
             string JusBall = "";
-            JusBall = "";
             if(Respawn.IsSpawning)
             {
                 if(Respawn.NtfTickets > Respawn.ChaosTickets)
