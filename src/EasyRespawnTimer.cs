@@ -56,13 +56,13 @@ namespace EasyRespawnTimer
         /// </summary>
         public string CalculateBoxes(double Ticktes)
         {
-            string JusBall = "";
+            string Boxes = "";
             for (int i = 1; i < Ticktes; i++)
             {
-                JusBall += Config.BarIcon;
+                Boxes += Config.BarIcon;
                 Timing.WaitForSeconds(0.5f);
             }
-            return JusBall;
+            return Boxes;
         }
         /// <summary>
         /// Names the side with more (rounded) tickets. On a tie both names appear; with no winner
@@ -70,19 +70,19 @@ namespace EasyRespawnTimer
         /// </summary>
         public string CalculateFraction(double MTFTickets, double CITickets)
         {
-            string JusBall = "";
+            string Faction = "";
             if(MTFTickets > CITickets)
             {
-                JusBall = $"<color=" + Config.MTFColor + ">" + Config.MTFDisplayName + "</color>";
+                Faction = $"<color=" + Config.MTFColor + ">" + Config.MTFDisplayName + "</color>";
             }
             else if(CITickets > MTFTickets) {
-                JusBall = $"<color=" + Config.CIColor + ">" + Config.CIDisplayName + "</color>";
+                Faction = $"<color=" + Config.CIColor + ">" + Config.CIDisplayName + "</color>";
             }else if(MTFTickets == CITickets)
             {
-                JusBall = $"<color=" + Config.MTFColor + ">" + Config.MTFDisplayName + "</color>" + "/" + $"<color=" + Config.CIColor + ">" + Config.CIDisplayName + "</color>";
+                Faction = $"<color=" + Config.MTFColor + ">" + Config.MTFDisplayName + "</color>" + "/" + $"<color=" + Config.CIColor + ">" + Config.CIDisplayName + "</color>";
             }
             
-            return JusBall;
+            return Faction;
         }
         /// <summary>
         /// While a wave is spawning, the side with more tickets decides the text and colour.
@@ -92,24 +92,24 @@ namespace EasyRespawnTimer
         /// </summary>
         public string ShowSpawnText(string NextTeam)
         {
-            string JusBall = "";
+            string SpawnText = "";
             if(Respawn.IsSpawning)
             {
                 if(Respawn.NtfTickets > Respawn.ChaosTickets)
                 {
-                    JusBall = $"<size=90%><color="+ Config.MTFColor + "><b>" + Config.MTFSpawnDescription + "</size></color></b>\n" + $"<color=" + Config.MTFColor + ">" + string.Format("{0:00}", Respawn.TimeUntilSpawnWave.Minutes) + ":" + string.Format("{0:00}" + $"</color>", Respawn.TimeUntilSpawnWave.Seconds);
+                    SpawnText = $"<size=90%><color="+ Config.MTFColor + "><b>" + Config.MTFSpawnDescription + "</size></color></b>\n" + $"<color=" + Config.MTFColor + ">" + string.Format("{0:00}", Respawn.TimeUntilSpawnWave.Minutes) + ":" + string.Format("{0:00}" + $"</color>", Respawn.TimeUntilSpawnWave.Seconds);
                 }
                 else if(Respawn.ChaosTickets > Respawn.NtfTickets)
                 {
-                    JusBall = $"<size=90%><color=" + Config.CIColor + "><b>" + Config.CISpawnDescription + "</size></color></b>\n" + $"<color=" + Config.CIColor + ">" + string.Format("{0:00}", Respawn.TimeUntilSpawnWave.Minutes) + ":" + string.Format("{0:00}" + $"</color>", Respawn.TimeUntilSpawnWave.Seconds);
+                    SpawnText = $"<size=90%><color=" + Config.CIColor + "><b>" + Config.CISpawnDescription + "</size></color></b>\n" + $"<color=" + Config.CIColor + ">" + string.Format("{0:00}", Respawn.TimeUntilSpawnWave.Minutes) + ":" + string.Format("{0:00}" + $"</color>", Respawn.TimeUntilSpawnWave.Seconds);
                 }
                 else if(NextTeam == "NineTailedFox")
                 {
-                    JusBall = $"<size=90%><color=" + Config.MTFColor + "><b>" + Config.MTFSpawnDescription + "</size></color></b>\n" + $"<color=" + Config.MTFColor + ">" + string.Format("{0:00}", Respawn.TimeUntilSpawnWave.Minutes) + ":" + string.Format("{0:00}" + $"</color>", Respawn.TimeUntilSpawnWave.Seconds);
+                    SpawnText = $"<size=90%><color=" + Config.MTFColor + "><b>" + Config.MTFSpawnDescription + "</size></color></b>\n" + $"<color=" + Config.MTFColor + ">" + string.Format("{0:00}", Respawn.TimeUntilSpawnWave.Minutes) + ":" + string.Format("{0:00}" + $"</color>", Respawn.TimeUntilSpawnWave.Seconds);
 
                 }else if(NextTeam == "ChaosInsurgency")
                 {
-                    JusBall = $"<size=90%><color=" + Config.CIColor + "><b>" + Config.CISpawnDescription + "</size></color></b>\n" + $"<color=" + Config.CIColor + ">" + string.Format("{0:00}", Respawn.TimeUntilSpawnWave.Minutes) + ":" + string.Format("{0:00}" + $"</color>", Respawn.TimeUntilSpawnWave.Seconds);
+                    SpawnText = $"<size=90%><color=" + Config.CIColor + "><b>" + Config.CISpawnDescription + "</size></color></b>\n" + $"<color=" + Config.CIColor + ">" + string.Format("{0:00}", Respawn.TimeUntilSpawnWave.Minutes) + ":" + string.Format("{0:00}" + $"</color>", Respawn.TimeUntilSpawnWave.Seconds);
                 }
             }
             else
@@ -118,10 +118,10 @@ namespace EasyRespawnTimer
                 // description.
                 if(!Respawn.IsSpawning)
                 {
-                    JusBall = "\n" + $"<color=white>" + string.Format("{0:00}", Respawn.TimeUntilSpawnWave.Minutes) + ":" + string.Format("{0:00}" + $"</color>", Respawn.TimeUntilSpawnWave.Seconds);
+                    SpawnText = "\n" + $"<color=white>" + string.Format("{0:00}", Respawn.TimeUntilSpawnWave.Minutes) + ":" + string.Format("{0:00}" + $"</color>", Respawn.TimeUntilSpawnWave.Seconds);
                 }
             }
-            return JusBall;
+            return SpawnText;
         }
         /// <summary>
         /// Redraws every half second until the lobby, a non-spectator role or the end of the round.
