@@ -54,10 +54,10 @@ namespace EasyRespawnTimer
         /// The caller passes the ticket tenth rounded up plus one, so a tenth that rounds up to 5
         /// gives 6, and the loop adds 5 icons.
         /// </summary>
-        public string CalculateBoxes(double Ticktes)
+        public string CalculateBoxes(double Tickets)
         {
             string Boxes = "";
-            for (int i = 1; i < Ticktes; i++)
+            for (int i = 1; i < Tickets; i++)
             {
                 Boxes += Config.BarIcon;
                 Timing.WaitForSeconds(0.5f);
