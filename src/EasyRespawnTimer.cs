@@ -151,9 +151,9 @@ namespace EasyRespawnTimer
                         // count as a tie.
                         ev.Player.ShowHint($"\n\n\n\n\n\n\n\n\n\n\n\n\n\n<size=130%><color=white><b>"+ ShowSpawnText(Respawn.NextKnownTeam.ToString()) + "</b></color></size>" 
                             + "\n" 
-                            + $"<size=100%><color="+ Config.MTFColor + "><b>" + Config.MTFIcon + "  |  " + (Math.Round((double)Respawn.NtfTickets).ToString()) + $"%  </b></color></size> <size=100%><color=" + Config.MTFColor + "><b>" + CalculateBoxes(Math.Ceiling(Respawn.NtfTickets / 10) + 1) + $"</b></color></size>" + $"<size=100%><color=" + Config.CIColor + "><b>" + CalculateBoxes(Math.Ceiling(Respawn.ChaosTickets / 10) + 1) + "</b></color></size>" + $" <size=100%><color=" + Config.CIColor + "><b>  " + (Math.Round((double)Respawn.ChaosTickets).ToString()) + $"%  |  " + Config.CIIcon + $"</b></color></size>" 
+                            + $"<size=100%><color="+ Config.MTFColor + "><b>" + Config.MTFIcon + "  |  " + (Math.Round(Respawn.NtfTickets).ToString()) + $"%  </b></color></size> <size=100%><color=" + Config.MTFColor + "><b>" + CalculateBoxes(Math.Ceiling(Respawn.NtfTickets / 10) + 1) + $"</b></color></size>" + $"<size=100%><color=" + Config.CIColor + "><b>" + CalculateBoxes(Math.Ceiling(Respawn.ChaosTickets / 10) + 1) + "</b></color></size>" + $" <size=100%><color=" + Config.CIColor + "><b>  " + (Math.Round(Respawn.ChaosTickets).ToString()) + $"%  |  " + Config.CIIcon + $"</b></color></size>" 
                             + "\n" 
-                            + $"<size=100%><color=white><b>" + CalculateFraction(Math.Round((double)Respawn.NtfTickets), Math.Round((double)Respawn.ChaosTickets)) + "</b></color></size>",5f);
+                            + $"<size=100%><color=white><b>" + CalculateFraction(Math.Round(Respawn.NtfTickets), Math.Round(Respawn.ChaosTickets)) + "</b></color></size>",5f);
                     }
                     // This check runs after drawing, so one last frame is shown before the loop
                     // exits at round end.
