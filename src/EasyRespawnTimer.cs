@@ -68,7 +68,7 @@ namespace EasyRespawnTimer
         /// Names the side with more (rounded) tickets. On a tie both names appear; with no winner
         /// the result is empty.
         /// </summary>
-        public string CalculateFraction(double MTFTickets, double CITickets)
+        public string CalculateLeadingFaction(double MTFTickets, double CITickets)
         {
             string Faction = "";
             if(MTFTickets > CITickets)
@@ -153,7 +153,7 @@ namespace EasyRespawnTimer
                             + "\n" 
                             + $"<size=100%><color="+ Config.MTFColor + "><b>" + Config.MTFIcon + "  |  " + (Math.Round(Respawn.NtfTickets).ToString()) + $"%  </b></color></size> <size=100%><color=" + Config.MTFColor + "><b>" + CalculateBoxes(Math.Ceiling(Respawn.NtfTickets / 10) + 1) + $"</b></color></size>" + $"<size=100%><color=" + Config.CIColor + "><b>" + CalculateBoxes(Math.Ceiling(Respawn.ChaosTickets / 10) + 1) + "</b></color></size>" + $" <size=100%><color=" + Config.CIColor + "><b>  " + (Math.Round(Respawn.ChaosTickets).ToString()) + $"%  |  " + Config.CIIcon + $"</b></color></size>" 
                             + "\n" 
-                            + $"<size=100%><color=white><b>" + CalculateFraction(Math.Round(Respawn.NtfTickets), Math.Round(Respawn.ChaosTickets)) + "</b></color></size>",5f);
+                            + $"<size=100%><color=white><b>" + CalculateLeadingFaction(Math.Round(Respawn.NtfTickets), Math.Round(Respawn.ChaosTickets)) + "</b></color></size>",5f);
                     }
                     // This check runs after drawing, so one last frame is shown before the loop
                     // exits at round end.

@@ -126,7 +126,7 @@ namespace EasyRespawnTimer.Tests
         [Fact]
         public void TieNamesBothSidesAndBarsCountIcons()
         {
-            Assert.Equal("<color=#317ef7>Mobile Task Force</color>/<color=#127a00>Chaos Insurgency</color>", plugin.CalculateFraction(50, 50));
+            Assert.Equal("<color=#317ef7>Mobile Task Force</color>/<color=#127a00>Chaos Insurgency</color>", plugin.CalculateLeadingFaction(50, 50));
             Assert.Equal("▅▅▅▅▅", plugin.CalculateBoxes(6));
             Assert.Equal("", plugin.CalculateBoxes(1));
         }
